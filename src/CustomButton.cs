@@ -23,7 +23,7 @@ public class CustomButton : MonoBehaviour
 	
 	private void Update()
     {
-
+		RefreshProperty();
 	}
 
 	/// <summary>
