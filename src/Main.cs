@@ -156,9 +156,8 @@ public class Main : MonoBehaviour {
         if(bSound == true)
             volume = 100;
 
-        // GetComponentsInChildren skips inactive objects by default, so anything under m_main,
-        // m_stage, m_bg or m_frame is missed while Awake has them hidden.
-        UIButtonSound[] sounds = this.gameObject.GetComponentsInChildren<UIButtonSound>();
+        // Inactive objects are included, so buttons on hidden panels also follow the setting.
+        UIButtonSound[] sounds = this.gameObject.GetComponentsInChildren<UIButtonSound>(true);
         for (int i = 0; i < sounds.Length; i++)
             sounds[i].volume = volume;
 

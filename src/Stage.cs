@@ -24,6 +24,8 @@ public class Stage : MonoBehaviour {
 	/// </summary>
 	int compareIdx = -1;
 	int maxCount;
+	// The grid's own row height, put back for the layouts that don't set one.
+	float cellHeight;
 	
 	List<int> m_idxList = new List<int>();
 	List<CardItem> m_itemList = new List<CardItem>();
@@ -33,6 +35,8 @@ public class Stage : MonoBehaviour {
 		m_main = this.gameObject.GetComponentInParent<Main>();
 		
 		maxCount = cnt;
+		if(cellHeight == 0f)
+			cellHeight = m_grid.cellHeight;
 
 		m_main.MoveBG(false);
 		
@@ -60,6 +64,7 @@ public class Stage : MonoBehaviour {
 		}
 		
 		// Grid offset and columns per size. 20 cards use 5 columns, giving 4 rows.
+		m_grid.cellHeight = cellHeight;
 		if(maxCount == 4)
 		{
 			m_grid.transform.localPosition = new Vector3(-180f, -85, 1);

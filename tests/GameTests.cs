@@ -80,6 +80,9 @@ public class GameTests
 		Assert.Equal(0, PlayerPrefs.GetInt("sound"));
 		Assert.True(root.GetComponent<AudioSource>().mute);
 		Assert.Equal("esoundon_p", Sprite(Find(root, "Sound").transform));
+		// The picker's buttons, hidden when the sound was switched, are silent too.
+		Click(root, "Start");
+		Assert.Equal(0f, Find(root, "4 cards").GetComponent<UIButtonSound>().volume);
 
 		root = Launch(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"));
 		EngineHost.Run(3.2f);

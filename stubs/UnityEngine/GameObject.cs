@@ -115,22 +115,23 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The components of this object and of its children that are active in the hierarchy.
+		/// The components of this object and of its children that are active in the hierarchy, or of
+		/// all of them with includeInactive.
 		/// </summary>
-		public T[] GetComponentsInChildren<T>()
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var found = new List<T>();
-			if (activeInHierarchy)
-				Collect(found);
+			if (activeInHierarchy || includeInactive)
+				Collect(found, includeInactive);
 			return found.ToArray();
 		}
 
-		void Collect<T>(List<T> found)
+		void Collect<T>(List<T> found, bool includeInactive)
 		{
 			found.AddRange(m_components.OfType<T>());
 			foreach (Transform child in transform.children)
-				if (child.gameObject.activeSelf)
-					child.gameObject.Collect(found);
+				if (child.gameObject.activeSelf || includeInactive)
+					child.gameObject.Collect(found, includeInactive);
 		}
 
 		public T GetComponentInParent<T>()
