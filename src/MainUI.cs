@@ -273,10 +273,10 @@ public class MainUI : MonoBehaviour {
 		m_stage.SetActive(true);
 		
 		// Fade the stage picker in from fully transparent each time it opens.
-		TweenAlpha tweneAlpha = m_stage.GetComponent<TweenAlpha>();
-		tweneAlpha.from = 0f;
-		tweneAlpha.to = 1f;
-		tweneAlpha.Play(true);
+		TweenAlpha tweenAlpha = m_stage.GetComponent<TweenAlpha>();
+		tweenAlpha.from = 0f;
+		tweenAlpha.to = 1f;
+		tweenAlpha.Play(true);
 
 		m_book.SetActive(false);
 	}
@@ -380,11 +380,11 @@ public class MainUI : MonoBehaviour {
 	void StartStage()
 	{
 		// Fade the picker out while the game stage is built on top of it.
-		TweenAlpha tweneAlpha = m_stage.GetComponent<TweenAlpha>();
-		tweneAlpha.from = 1f;
-		tweneAlpha.to = 0f;
-		tweneAlpha.enabled = true;
-		tweneAlpha.Play(true);
+		TweenAlpha tweenAlpha = m_stage.GetComponent<TweenAlpha>();
+		tweenAlpha.from = 1f;
+		tweenAlpha.to = 0f;
+		tweenAlpha.enabled = true;
+		tweenAlpha.Play(true);
 			
 		// Activate the stage before Set so its children exist and can be laid out.
 		m_main.stage.SetActive(true);

@@ -222,9 +222,9 @@ public class Stage : MonoBehaviour {
 		m_main.SetActiveMainUI();
 		m_main.main.GetComponent<MainUI>().FadeIn(m_main.main, null);
 		
-		TweenAlpha tweneAlpha = m_main.main.GetComponent<MainUI>().stage.GetComponent<TweenAlpha>();
-		tweneAlpha.from = 1f;
-		tweneAlpha.to = 0f;
-		tweneAlpha.Play(true);
+		TweenAlpha tweenAlpha = m_main.main.GetComponent<MainUI>().stage.GetComponent<TweenAlpha>();
+		tweenAlpha.from = 1f;
+		tweenAlpha.to = 0f;
+		tweenAlpha.Play(true);
 	}
 }
