@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Book : MonoBehaviour {
 
-	const int pictureCount = 26;
+	public const int pictureCount = 26;
 
 	[SerializeField] UIGrid m_grid;
 	[SerializeField] GameObject m_item;

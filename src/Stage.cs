@@ -136,7 +136,7 @@ public class Stage : MonoBehaviour {
 		List<int> dataList = new List<int>();
 		while(dataList.Count < maxCount / 2)
 		{
-			int rnd = Random.Range(0, 26);
+			int rnd = Random.Range(0, Book.pictureCount);
 			if(! dataList.Contains(rnd))
 				dataList.Add(rnd);
 		}
