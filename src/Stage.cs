@@ -55,7 +55,7 @@ public class Stage : MonoBehaviour {
 		// SetGrid guarantees at least maxCount children, so GetChild(i) below stays in range.
 		Util.SetGrid(m_grid, m_item.gameObject, maxCount);
 		m_itemList.Clear();
-		for(int i = 0, max = maxCount; i < max; i++)
+		for(int i = 0; i < maxCount; i++)
 		{
 			CardItem card = m_grid.transform.GetChild(i).GetComponent<CardItem>();
 			card.Set(i, m_idxList[i]);

@@ -23,7 +23,7 @@ public class Util : MonoBehaviour {
 		// nothing.
 		nCnt = nCnt - cnt;
 		
-		for(int i = 0, max = nCnt; i < max; i++)
+		for(int i = 0; i < nCnt; i++)
 		{
 			GameObject go = GameObject.Instantiate(item) as GameObject;
 			go.transform.parent = grid.transform;
